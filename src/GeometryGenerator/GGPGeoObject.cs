@@ -1,0 +1,39 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+
+namespace GeometryGenerator
+{
+	public partial class GGPGeoObject : IDisposable
+	{
+		private unsafe ggp.CGeometry* m_pGeometryData;
+
+		/// <summary>
+		/// Hands back the stored native pointer itself; this does not copy the geometry.
+		/// </summary>
+		public unsafe void* GetGeometry()
+		{
+			return m_pGeometryData;
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				mbh();
+			}
+			else
+			{
+				mbi();
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			// Cleanup has already run, so the finalizer is skipped.
+			GC.SuppressFinalize(this);
+		}
+	}
+}
