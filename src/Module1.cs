@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.InteropServices;
 using Autodesk.Revit.DB;
 
 internal partial class Module1
@@ -1032,5 +1033,217 @@ internal partial class Module1
 
     internal static unsafe void NoOpSjInsert(NativeLayouts.sj* self, GeometryGenerator.GeometryPrivateFuncs.DegeneratePointInfo* first, GeometryGenerator.GeometryPrivateFuncs.DegeneratePointInfo* last)
     {
+    }
+
+    /// <summary>
+    /// Picks the curve that more of the points lie near. While both catch the same nonzero
+    /// number, both tolerances are halved and the points counted again. Returns 1 or 2 for the
+    /// curve that wins and 0 when neither catches any point.
+    /// </summary>
+    internal static unsafe int matchBoundaryIterative(IList<XYZ> pts, HermiteSpline pCurve1, HermiteSpline pCurve2, double dTol1, double dTol2)
+    {
+        while (true)
+        {
+            int nCount1 = 0;
+            int nCount2 = 0;
+            foreach (XYZ xyz in pts)
+            {
+                XYZ ptScaled = xyz.Multiply(1000.0);
+                if (pCurve1.Distance(ptScaled) < dTol1)
+                    nCount1++;
+                if (pCurve2.Distance(ptScaled) < dTol2)
+                    nCount2++;
+            }
+            if (nCount1 > nCount2)
+                return 1;
+            if (nCount1 < nCount2)
+                return 2;
+            if (nCount1 == 0)
+                return 0;
+            dTol1 *= 0.5;
+            dTol2 *= 0.5;
+        }
+    }
+
+    /// <summary>
+    /// Returns the chosen edge as a UV line, run the way pCurve runs along it, or null when no
+    /// edge was chosen.
+    /// </summary>
+    internal static unsafe ggp.CCurve2d* generateGGPBoundary(Autodesk.Revit.DB.Face pFace, Curve pCurve, GeometryGenerator.FaceBoundaryies pBoundaries, int nBoundaryType, double dUMin, double dUMax, double dVMin, double dVMax)
+    {
+        HermiteSpline pEdge;
+        UV uvStart;
+        UV uvEnd;
+        switch (nBoundaryType)
+        {
+            case 1:
+                pEdge = pBoundaries.m_pUMin;
+                uvStart = new UV(dUMin, dVMin);
+                uvEnd = new UV(dUMin, dVMax);
+                break;
+            case 2:
+                pEdge = pBoundaries.m_pUMax;
+                uvStart = new UV(dUMax, dVMin);
+                uvEnd = new UV(dUMax, dVMax);
+                break;
+            case 3:
+                pEdge = pBoundaries.m_pVMin;
+                uvStart = new UV(dUMin, dVMin);
+                uvEnd = new UV(dUMax, dVMin);
+                break;
+            case 4:
+                pEdge = pBoundaries.m_pVMax;
+                uvStart = new UV(dUMin, dVMax);
+                uvEnd = new UV(dUMax, dVMax);
+                break;
+            default:
+                return null;
+        }
+        // The edge splines are in the scaled units, so the curve's start point is scaled too.
+        XYZ ptStart = pCurve.GetEndPoint(0).Multiply(1000.0);
+        if (ptStart.DistanceTo(pEdge.GetEndPoint(1)) < ptStart.DistanceTo(pEdge.GetEndPoint(0)))
+            return CreateLine2d(uvEnd, uvStart);
+        return CreateLine2d(uvStart, uvEnd);
+    }
+
+    internal static unsafe void jbu(void* p, ulong count, ulong size)
+    {
+        Marshal.FreeHGlobal((IntPtr)p);
+    }
+
+    /// <summary>
+    /// Frees the storage of a vector (first, last and end pointers) and sets the three pointers
+    /// to null.
+    /// </summary>
+    internal static unsafe void ReleaseVector(void* self)
+    {
+        byte** pVector = (byte**)self;
+        jbu(pVector[0], (ulong)(pVector[2] - pVector[0]), 1ul);
+        pVector[0] = null;
+        pVector[1] = null;
+        pVector[2] = null;
+    }
+
+    internal static unsafe void jlp(NativeLayouts.sn* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jmv(NativeLayouts.sy* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jnd(NativeLayouts.sz* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jpf(NativeLayouts.sj* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jps(NativeLayouts.te* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jqa(NativeLayouts.tf* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jqk(NativeLayouts.fg* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jqm(NativeLayouts.py* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void jqq(NativeLayouts.ti* self)
+    {
+        ReleaseVector(self);
+    }
+
+    internal static unsafe void lly(NativeLayouts.px* self)
+    {
+        ReleaseVector(self);
+    }
+
+    /// <summary>
+    /// Inserts count copies of the size-byte element at value before where, growing the storage
+    /// by half when it is full, and returns the address of the first inserted element. value may
+    /// point into the vector itself.
+    /// </summary>
+    internal static unsafe void* InsertIntoVector(void* self, void* where, ulong count, void* value, ulong size)
+    {
+        byte** pVector = (byte**)self;
+        ulong nOffset = (ulong)((byte*)where - pVector[0]);
+        ulong nUsed = (ulong)(pVector[1] - pVector[0]);
+        ulong nCapacity = (ulong)(pVector[2] - pVector[0]);
+        ulong nAdded = count * size;
+        byte* pValue = stackalloc byte[(int)size];
+        Buffer.MemoryCopy(value, pValue, size, size);
+        if (nUsed + nAdded > nCapacity)
+        {
+            ulong nNewCapacity = Math.Max(nUsed + nAdded, nCapacity + nCapacity / size / 2 * size);
+            byte* pStorage = (byte*)Marshal.AllocHGlobal((IntPtr)(long)nNewCapacity);
+            Buffer.MemoryCopy(pVector[0], pStorage, nNewCapacity, nUsed);
+            jbu(pVector[0], nCapacity / size, size);
+            pVector[0] = pStorage;
+            pVector[1] = pStorage + nUsed;
+            pVector[2] = pStorage + nNewCapacity;
+        }
+        byte* pWhere = pVector[0] + nOffset;
+        Buffer.MemoryCopy(pWhere, pWhere + nAdded, nUsed - nOffset, nUsed - nOffset);
+        for (ulong i = 0; i < count; i++)
+            Buffer.MemoryCopy(pValue, pWhere + i * size, size, size);
+        pVector[1] += nAdded;
+        return pWhere;
+    }
+
+    internal static unsafe void jql(NativeLayouts.py* self, NativeLayouts.rv* result, NativeLayouts.qz where, ulong count, double* value)
+    {
+        *(void**)result = InsertIntoVector(self, *(void**)&where, count, value, 8ul);
+    }
+
+    internal static unsafe void kmd(NativeLayouts.py* self, NativeLayouts.rv* result, NativeLayouts.qz where, double* value)
+    {
+        jql(self, result, where, 1ul, value);
+    }
+
+    internal static unsafe void kmk(NativeLayouts.fj* self, NativeLayouts.rw* result, NativeLayouts.ra where, ggp.dv* value)
+    {
+        *(void**)result = InsertIntoVector(self, *(void**)&where, 1ul, value, 24ul);
+    }
+
+    /// <summary>
+    /// Moves a tree iterator to the next node in order. A node holds _Left at offset 0, _Parent
+    /// at 8, _Right at 16 and _Isnil at byte 25; the head node is nil.
+    /// </summary>
+    internal static unsafe void jun(NativeLayouts.FixedBlock8_95* self)
+    {
+        byte* pNode = *(byte**)self;
+        byte* pRight = *(byte**)(pNode + 16);
+        if (pRight[25] == 0)
+        {
+            // The leftmost node of the right subtree.
+            pNode = pRight;
+            while ((*(byte**)pNode)[25] == 0)
+                pNode = *(byte**)pNode;
+        }
+        else
+        {
+            // Climb while the node is its parent's right child.
+            byte* pParent;
+            while ((pParent = *(byte**)(pNode + 8))[25] == 0 && pNode == *(byte**)(pParent + 16))
+                pNode = pParent;
+            pNode = pParent;
+        }
+        *(byte**)self = pNode;
     }
 }

@@ -8,6 +8,31 @@ namespace GeometryGenerator
 	{
 		private unsafe ggp.CGeometry* m_pGeometryData;
 
+		internal unsafe GGPGeoObject(ggp.CGeometry* pGeometry)
+		{
+			m_pGeometryData = pGeometry;
+		}
+
+		~GGPGeoObject()
+		{
+			Dispose(false);
+		}
+
+		private void mbh()
+		{
+			mbi();
+		}
+
+		private unsafe void mbi()
+		{
+			// Frees the geometry once; later calls find the field null.
+			if (m_pGeometryData != null)
+			{
+				Marshal.FreeHGlobal((IntPtr)m_pGeometryData);
+				m_pGeometryData = null;
+			}
+		}
+
 		/// <summary>
 		/// Hands back the stored native pointer itself; this does not copy the geometry.
 		/// </summary>
