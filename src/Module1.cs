@@ -238,9 +238,9 @@ internal partial class Module1
             {
                 nMatch = (int)matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMin, faceBoundaryies.m_pUMax, dTolUMin * 0.5, dTolUMax * 0.5);
                 nBoundaryType = nMatch == 2 ? 2 : 1;
-                // Resetting the best count to zero lets either V edge win outright with any count
-                // above zero, even after a U edge was chosen by the tie-break.
-                nBestCount = 0;
+                // Both U edges hold the same count, so the other one is the losing edge of the pair.
+                nBestCount = nUMinCount;
+                matchedNum = nUMinCount;
             }
         }
         if (nVMinCount > nBestCount)

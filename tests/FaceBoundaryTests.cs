@@ -69,13 +69,16 @@ public unsafe class FaceBoundaryTests
     }
 
     [Fact]
-    public void ATieAtACornerGoesToTheEdgeThePointsLieNearer()
+    public void ATieGoesToTheEdgeThePointsLieNearer()
     {
-        // Both edges catch every point until their tolerances are halved twice.
+        // At a corner both edges catch every point until their tolerances are halved twice.
         List<XYZ> nearUMin = new List<XYZ> { new XYZ(0.0001, 0.0003, 0), new XYZ(0.0002, 0.0004, 0) };
         List<XYZ> nearVMin = new List<XYZ> { new XYZ(0.0003, 0.0001, 0), new XYZ(0.0004, 0.0002, 0) };
         Assert.Equal(new[] { 0.0, 0, 0, 1 }, Boundary(nearUMin, Square()));
         Assert.Equal(new[] { 0.0, 0, 1, 0 }, Boundary(nearVMin, Square()));
+        // On a strip 0.0004 wide both U edges catch every point and no V edge catches any.
+        HermiteFace strip = new HermiteFace(new XYZ(0, 0, 0), new XYZ(0.0004, 0, 0), new XYZ(0.0004, 1, 0), new XYZ(0, 1, 0), new[] { 0.0, 1 }, new[] { 0.0, 1 });
+        Assert.Equal(new[] { 0.0, 0, 0, 1 }, Boundary(Along(5, 0.0001, 0, 0.0001, 1), strip, null, 0.0001, 0, 0.0001, 1));
     }
 
     [Fact]

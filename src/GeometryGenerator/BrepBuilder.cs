@@ -77,7 +77,7 @@ namespace GeometryGenerator
 			XYZ n0 = nursb.GetEndPoint(0);
 			XYZ n1 = nursb.GetEndPoint(1);
 
-			return p0.DistanceTo(n0) > p0.DistanceTo(n1) || p1.DistanceTo(n0) < p0.DistanceTo(n1);
+			return p0.DistanceTo(n0) > p0.DistanceTo(n1) || p1.DistanceTo(n0) < p1.DistanceTo(n1);
 		}
 
 		/// <summary>
