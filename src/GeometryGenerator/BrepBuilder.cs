@@ -70,12 +70,12 @@ namespace GeometryGenerator
 		{
 			// The curve is oriented as it runs on this face, so the result depends on which face
 			// is passed.
-			Curve nursb = edge.AsCurveFollowingFace(face);
+			Curve faceCurve = edge.AsCurveFollowingFace(face);
 			XYZ p0 = origin.GetEndPoint(0);
 			XYZ p1 = origin.GetEndPoint(1);
 
-			XYZ n0 = nursb.GetEndPoint(0);
-			XYZ n1 = nursb.GetEndPoint(1);
+			XYZ n0 = faceCurve.GetEndPoint(0);
+			XYZ n1 = faceCurve.GetEndPoint(1);
 
 			return p0.DistanceTo(n0) > p0.DistanceTo(n1) || p1.DistanceTo(n0) < p1.DistanceTo(n1);
 		}
@@ -100,11 +100,11 @@ namespace GeometryGenerator
 				BoundingBoxUV b = face.GetBoundingBox();
 				UV center = (b.Max + b.Min) * 0.5;
 				XYZ normal = face.ComputeNormal(center);
-				int iScance = 1;
+				int iOrientation = 1;
 
 				if (!curveLoop.IsCounterclockwise(normal))
-					iScance = -1 * iScance;
-				iRev = iScance;
+					iOrientation = -1 * iOrientation;
+				iRev = iOrientation;
 			}
 			catch (Exception)
 			{
@@ -113,9 +113,9 @@ namespace GeometryGenerator
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 		{
-			if (A_0)
+			if (bDisposing)
 			{
 				Clear();
 			}

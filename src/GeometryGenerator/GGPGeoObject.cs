@@ -18,12 +18,12 @@ namespace GeometryGenerator
 			Dispose(false);
 		}
 
-		private void mbh()
+		private void DestroyGeometry()
 		{
-			mbi();
+			FreeGeometry();
 		}
 
-		private unsafe void mbi()
+		private unsafe void FreeGeometry()
 		{
 			// Frees the geometry once; later calls find the field null.
 			if (m_pGeometryData != null)
@@ -42,15 +42,15 @@ namespace GeometryGenerator
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 		{
-			if (A_0)
+			if (bDisposing)
 			{
-				mbh();
+				DestroyGeometry();
 			}
 			else
 			{
-				mbi();
+				FreeGeometry();
 			}
 		}
 
