@@ -323,7 +323,7 @@ internal partial class Module1
 
     internal static unsafe ggp.CSurface* CreateSurfaceFromCurve(ggp.dv* pt, ggp.CCurve3d* pCurve, ggp.fk* rangeV)
     {
-        return jfm(pCurve, pt, rangeV, true);
+        return BuildSurfaceFromCurve(pCurve, pt, rangeV, true);
     }
 
     /// <summary>
@@ -337,7 +337,7 @@ internal partial class Module1
         // Arcs whose scaled radius is under 3 get 90% of that radius, for example 2 becomes 1.8.
         if (arc != null && arc.Radius * 304.803706413 < 3.0)
             radius = arc.Radius * 0.9 * 304.803706413;
-        return jfn(pCurve, radius);
+        return CreatePipeBody(pCurve, radius);
     }
 
     internal static unsafe bool AreSoIteratorsEqual(NativeLayouts.so* self, NativeLayouts.so* right)
@@ -611,7 +611,7 @@ internal partial class Module1
 
     internal static unsafe bool AreDvDistinct(ggp.dv* v1, ggp.dv* v2)
     {
-        return !lkj(v1, v2);
+        return !AreDvEqual(v1, v2);
     }
 
     internal static unsafe GeometryGenerator.GeometryPrivateFuncs.DegeneratePointInfo* IdentityDegeneratePointPtr(GeometryGenerator.GeometryPrivateFuncs.DegeneratePointInfo* value)

@@ -35,7 +35,7 @@ namespace ggp
 
 internal partial class Module1
 {
-    internal static unsafe ggp.CSurface* jfm(ggp.CCurve3d* pCurve, ggp.dv* pDirection, ggp.fk* pRange, bool bFlag)
+    internal static unsafe ggp.CSurface* BuildSurfaceFromCurve(ggp.CCurve3d* pCurve, ggp.dv* pDirection, ggp.fk* pRange, bool bFlag)
     {
         ggp.CSurface* pSurface = (ggp.CSurface*)Marshal.AllocHGlobal(sizeof(ggp.CSurface));
         pSurface->pCurve = pCurve;
@@ -44,7 +44,7 @@ internal partial class Module1
         return pSurface;
     }
 
-    internal static unsafe ggp.CBody* jfn(Curve pCurve, double radius)
+    internal static unsafe ggp.CBody* CreatePipeBody(Curve pCurve, double radius)
     {
         ggp.CBody* pBody = (ggp.CBody*)Marshal.AllocHGlobal(sizeof(ggp.CBody));
         pBody->radius = radius;
@@ -52,7 +52,7 @@ internal partial class Module1
         return pBody;
     }
 
-    internal static unsafe bool lkj(ggp.dv* v1, ggp.dv* v2)
+    internal static unsafe bool AreDvEqual(ggp.dv* v1, ggp.dv* v2)
     {
         return v1->x == v2->x && v1->y == v2->y && v1->z == v2->z;
     }
