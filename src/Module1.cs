@@ -375,7 +375,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseSnStorage(NativeLayouts.sn* self)
     {
-        jlp(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe ggp.CEllipse3d* GetEllipse3dFromSq(ggp.sq* self)
@@ -442,12 +442,12 @@ internal partial class Module1
 
     internal static unsafe void ReleaseSyStorage(NativeLayouts.sy* self)
     {
-        jmv(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe void ReleaseSzStorage(NativeLayouts.sz* self)
     {
-        jnd(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe bool AreRlIteratorsEqual(NativeLayouts.FixedBlock8_43* self, NativeLayouts.FixedBlock8_43* right)
@@ -486,7 +486,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseSjStorage(NativeLayouts.sj* self)
     {
-        jpf(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe ggp.CEllipse2d* GetEllipse2dFromTc(ggp.tc* self)
@@ -508,7 +508,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseTeStorage(NativeLayouts.te* self)
     {
-        jps(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe ggp.CPolygon* GetPolygonFromSl(ggp.sl* self)
@@ -523,7 +523,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseTfStorage(NativeLayouts.tf* self)
     {
-        jqa(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe NativeLayouts.rv* AdvanceRvIterator(NativeLayouts.rv* self, long offset)
@@ -539,14 +539,14 @@ internal partial class Module1
 
     internal static unsafe void ReleaseFgStorage(NativeLayouts.fg* self)
     {
-        jqk(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe NativeLayouts.rv* InsertDoubleIntoRv(NativeLayouts.py* self, NativeLayouts.rv* result, NativeLayouts.qz where, double* value)
     {
         // Inserts exactly one copy of value at the given position. The resulting iterator is
         // written into result.
-        jql(self, result, where, 1ul, value);
+        InsertDoublesIntoPy(self, result, where, 1ul, value);
         return result;
     }
 
@@ -563,12 +563,12 @@ internal partial class Module1
 
     internal static unsafe void ReleasePyStorage(NativeLayouts.py* self)
     {
-        jqm(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe NativeLayouts.rv* InsertDoubleIntoRvAlt(NativeLayouts.py* self, NativeLayouts.rv* result, NativeLayouts.qz where, double* value)
     {
-        kmd(self, result, where, value);
+        InsertDoublesIntoPy(self, result, where, 1ul, value);
         return result;
     }
 
@@ -580,7 +580,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseTiStorage(NativeLayouts.ti* self)
     {
-        jqq(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe ggp.dv* CastTjToDv(ggp.tj* self)
@@ -600,13 +600,13 @@ internal partial class Module1
 
     internal static unsafe NativeLayouts.rw* InsertDvIntoRw(NativeLayouts.fj* self, NativeLayouts.rw* result, NativeLayouts.ra where, ggp.dv* value)
     {
-        kmk(self, result, where, value);
+        InsertDvIntoFj(self, result, where, value);
         return result;
     }
 
     internal static unsafe void ReleasePxStorage(NativeLayouts.px* self)
     {
-        lly(self);
+        ReleaseVector(self);
     }
 
     internal static unsafe bool AreDvDistinct(ggp.dv* v1, ggp.dv* v2)
@@ -836,7 +836,7 @@ internal partial class Module1
     {
         // Frees the node pointer stored in the first field with an element count of 1 and a size
         // of 56 bytes. The size must match the node layout.
-        jbu(*(void**)self, 1ul, 56ul);
+        Deallocate(*(void**)self, 1ul, 56ul);
     }
 
     internal static unsafe NativeLayouts.uk* AssignUk(NativeLayouts.uk* self, NativeLayouts.uk* other, NativeLayouts._Nil nil)
@@ -852,7 +852,7 @@ internal partial class Module1
     internal static unsafe void ReleaseUlStorage(NativeLayouts.FixedBlock16_22* self)
     {
         // The node size here is 48 bytes.
-        jbu(*(void**)self, 1ul, 48ul);
+        Deallocate(*(void**)self, 1ul, 48ul);
     }
 
     internal static unsafe NativeLayouts.un* AssignUn(NativeLayouts.un* self, NativeLayouts.un* other, NativeLayouts._Nil nil)
@@ -867,7 +867,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseUoStorage(NativeLayouts.FixedBlock16_17* self)
     {
-        jbu(*(void**)self, 1ul, 56ul);
+        Deallocate(*(void**)self, 1ul, 56ul);
     }
 
     internal static unsafe NativeLayouts.up* AssignUp(NativeLayouts.up* self, NativeLayouts.up* other, NativeLayouts._Nil nil)
@@ -882,7 +882,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseUqStorage(NativeLayouts.FixedBlock16_19* self)
     {
-        jbu(*(void**)self, 1ul, 48ul);
+        Deallocate(*(void**)self, 1ul, 48ul);
     }
 
     internal static unsafe NativeLayouts.ur* AssignUr(NativeLayouts.ur* self, NativeLayouts.ur* other, NativeLayouts._Nil nil)
@@ -918,7 +918,7 @@ internal partial class Module1
     internal static unsafe void ReleaseUvStorage(NativeLayouts.FixedBlock16_20* self)
     {
         // The node size here is 72 bytes.
-        jbu(*(void**)self, 1ul, 72ul);
+        Deallocate(*(void**)self, 1ul, 72ul);
     }
 
     internal static unsafe NativeLayouts.FixedBlock8_59* ConstructTaFromNode(NativeLayouts.FixedBlock8_59* self, NativeLayouts.FixedBlock64_76* node, NativeLayouts.FixedBlock16_114* list)
@@ -934,7 +934,7 @@ internal partial class Module1
 
     internal static unsafe NativeLayouts.FixedBlock8_43* ResetRl(NativeLayouts.FixedBlock8_43* self)
     {
-        jun((NativeLayouts.FixedBlock8_95*)self);
+        AdvanceTreeIterator((NativeLayouts.FixedBlock8_95*)self);
         return self;
     }
 
@@ -961,7 +961,7 @@ internal partial class Module1
     internal static unsafe void ReleaseUzStorage(NativeLayouts.FixedBlock16_21* self)
     {
         // The node size here is 64 bytes.
-        jbu(*(void**)self, 1ul, 64ul);
+        Deallocate(*(void**)self, 1ul, 64ul);
     }
 
     internal static unsafe NativeLayouts.FixedBlock64_76** GetUwPtrFromRt(NativeLayouts.FixedBlock16_02* self)
@@ -981,7 +981,7 @@ internal partial class Module1
 
     internal static unsafe void ReleaseVbStorage(NativeLayouts.FixedBlock16_18* self)
     {
-        jbu(*(void**)self, 1ul, 48ul);
+        Deallocate(*(void**)self, 1ul, 48ul);
     }
 
     internal static unsafe NativeLayouts.FixedBlock32_68* GetGtFromGs(NativeLayouts.FixedBlock8_87* self)
@@ -1028,7 +1028,7 @@ internal partial class Module1
     internal static unsafe void ReleaseGvStorage(NativeLayouts.FixedBlock16_30* self)
     {
         // The node size here is 32 bytes.
-        jbu(*(void**)self, 1ul, 32ul);
+        Deallocate(*(void**)self, 1ul, 32ul);
     }
 
     internal static unsafe void NoOpSjInsert(NativeLayouts.sj* self, GeometryGenerator.GeometryPrivateFuncs.DegeneratePointInfo* first, GeometryGenerator.GeometryPrivateFuncs.DegeneratePointInfo* last)
@@ -1106,7 +1106,7 @@ internal partial class Module1
         return CreateLine2d(uvStart, uvEnd);
     }
 
-    internal static unsafe void jbu(void* p, ulong count, ulong size)
+    internal static unsafe void Deallocate(void* p, ulong count, ulong size)
     {
         Marshal.FreeHGlobal((IntPtr)p);
     }
@@ -1118,60 +1118,10 @@ internal partial class Module1
     internal static unsafe void ReleaseVector(void* self)
     {
         byte** pVector = (byte**)self;
-        jbu(pVector[0], (ulong)(pVector[2] - pVector[0]), 1ul);
+        Deallocate(pVector[0], (ulong)(pVector[2] - pVector[0]), 1ul);
         pVector[0] = null;
         pVector[1] = null;
         pVector[2] = null;
-    }
-
-    internal static unsafe void jlp(NativeLayouts.sn* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jmv(NativeLayouts.sy* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jnd(NativeLayouts.sz* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jpf(NativeLayouts.sj* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jps(NativeLayouts.te* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jqa(NativeLayouts.tf* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jqk(NativeLayouts.fg* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jqm(NativeLayouts.py* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void jqq(NativeLayouts.ti* self)
-    {
-        ReleaseVector(self);
-    }
-
-    internal static unsafe void lly(NativeLayouts.px* self)
-    {
-        ReleaseVector(self);
     }
 
     /// <summary>
@@ -1193,7 +1143,7 @@ internal partial class Module1
             ulong nNewCapacity = Math.Max(nUsed + nAdded, nCapacity + nCapacity / size / 2 * size);
             byte* pStorage = (byte*)Marshal.AllocHGlobal((IntPtr)(long)nNewCapacity);
             Buffer.MemoryCopy(pVector[0], pStorage, nNewCapacity, nUsed);
-            jbu(pVector[0], nCapacity / size, size);
+            Deallocate(pVector[0], nCapacity / size, size);
             pVector[0] = pStorage;
             pVector[1] = pStorage + nUsed;
             pVector[2] = pStorage + nNewCapacity;
@@ -1206,17 +1156,12 @@ internal partial class Module1
         return pWhere;
     }
 
-    internal static unsafe void jql(NativeLayouts.py* self, NativeLayouts.rv* result, NativeLayouts.qz where, ulong count, double* value)
+    internal static unsafe void InsertDoublesIntoPy(NativeLayouts.py* self, NativeLayouts.rv* result, NativeLayouts.qz where, ulong count, double* value)
     {
         *(void**)result = InsertIntoVector(self, *(void**)&where, count, value, 8ul);
     }
 
-    internal static unsafe void kmd(NativeLayouts.py* self, NativeLayouts.rv* result, NativeLayouts.qz where, double* value)
-    {
-        jql(self, result, where, 1ul, value);
-    }
-
-    internal static unsafe void kmk(NativeLayouts.fj* self, NativeLayouts.rw* result, NativeLayouts.ra where, ggp.dv* value)
+    internal static unsafe void InsertDvIntoFj(NativeLayouts.fj* self, NativeLayouts.rw* result, NativeLayouts.ra where, ggp.dv* value)
     {
         *(void**)result = InsertIntoVector(self, *(void**)&where, 1ul, value, 24ul);
     }
@@ -1225,7 +1170,7 @@ internal partial class Module1
     /// Moves a tree iterator to the next node in order. A node holds _Left at offset 0, _Parent
     /// at 8, _Right at 16 and _Isnil at byte 25; the head node is nil.
     /// </summary>
-    internal static unsafe void jun(NativeLayouts.FixedBlock8_95* self)
+    internal static unsafe void AdvanceTreeIterator(NativeLayouts.FixedBlock8_95* self)
     {
         byte* pNode = *(byte**)self;
         byte* pRight = *(byte**)(pNode + 16);

@@ -67,11 +67,11 @@ public unsafe class ModuleTests
         dValue = 2.0;
         Module1.InsertDoubleIntoRvAlt(&doubles, &result, At(&doubles, 1), &dValue);
         dValue = 0.5;
-        Module1.jql(&doubles, &result, At(&doubles, 0), 3ul, &dValue);
+        Module1.InsertDoublesIntoPy(&doubles, &result, At(&doubles, 0), 3ul, &dValue);
         Assert.True(Module1.GetDoublePointerFromRv(&result) == Module1.GetDoublePointerFromPy(&doubles));
         // The value may lie in the vector that grows to take it.
         double* pFirst = Module1.GetDoublePointerFromPy(&doubles);
-        Module1.jql(&doubles, &result, At(&doubles, 5), 4ul, pFirst + 4);
+        Module1.InsertDoublesIntoPy(&doubles, &result, At(&doubles, 5), 4ul, pFirst + 4);
         double* pData = Module1.GetDoublePointerFromPy(&doubles);
         Assert.Equal(new[] { 0.5, 0.5, 0.5, 1, 2, 2, 2, 2, 2 }, new Span<double>(pData, (int)(((double**)&doubles)[1] - pData)).ToArray());
         Assert.True(Module1.GetDoublePointerFromRv(&result) == pData + 5);
