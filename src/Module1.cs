@@ -340,7 +340,7 @@ internal partial class Module1
         return CreatePipeBody(pCurve, radius);
     }
 
-    internal static unsafe bool AreSoIteratorsEqual(NativeLayouts.so* self, NativeLayouts.so* right)
+    internal static unsafe bool AreSoIteratorsDistinct(NativeLayouts.so* self, NativeLayouts.so* right)
     {
         return *(long*)self != *(long*)right;
     }
@@ -398,7 +398,7 @@ internal partial class Module1
         return *(ggp.CNurbsCurve3d**)self;
     }
 
-    internal static unsafe bool AreStIteratorsEqual(NativeLayouts.st* self, NativeLayouts.st* right)
+    internal static unsafe bool AreStIteratorsDistinct(NativeLayouts.st* self, NativeLayouts.st* right)
     {
         return *(long*)self != *(long*)right;
     }
@@ -414,7 +414,7 @@ internal partial class Module1
         return *(GeometryGenerator.GeometryPrivateFuncs.DegeneratePointInfo**)self;
     }
 
-    internal static unsafe bool AreSuIteratorsEqual(NativeLayouts.su* self, NativeLayouts.su* right)
+    internal static unsafe bool AreSuIteratorsDistinct(NativeLayouts.su* self, NativeLayouts.su* right)
     {
         return *(long*)self != *(long*)right;
     }
@@ -450,7 +450,7 @@ internal partial class Module1
         ReleaseVector(self);
     }
 
-    internal static unsafe bool AreRlIteratorsEqual(NativeLayouts.FixedBlock8_43* self, NativeLayouts.FixedBlock8_43* right)
+    internal static unsafe bool AreRlIteratorsDistinct(NativeLayouts.FixedBlock8_43* self, NativeLayouts.FixedBlock8_43* right)
     {
         return *(long*)self != *(long*)right;
     }
@@ -461,7 +461,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe bool AreEmIteratorsEqual(NativeLayouts.FixedBlock8_35* self, NativeLayouts.FixedBlock8_35* right)
+    internal static unsafe bool AreEmIteratorsDistinct(NativeLayouts.FixedBlock8_35* self, NativeLayouts.FixedBlock8_35* right)
     {
         return *(long*)self != *(long*)right;
     }
@@ -932,7 +932,7 @@ internal partial class Module1
         return *(long*)self == *(long*)right;
     }
 
-    internal static unsafe NativeLayouts.FixedBlock8_43* ResetRl(NativeLayouts.FixedBlock8_43* self)
+    internal static unsafe NativeLayouts.FixedBlock8_43* AdvanceRlIterator(NativeLayouts.FixedBlock8_43* self)
     {
         AdvanceTreeIterator((NativeLayouts.FixedBlock8_95*)self);
         return self;

@@ -103,7 +103,7 @@ public unsafe class ModuleTests
     }
 
     [Fact]
-    public void ResetRlWalksATreeInOrderToItsHead()
+    public void AdvanceRlIteratorWalksATreeInOrderToItsHead()
     {
         // Nodes 1 to 4 under root 2, with 3 the left child of 4; node 0 is the nil head.
         const int nNodeSize = 40;
@@ -129,7 +129,7 @@ public unsafe class ModuleTests
         for (int i = 0; i < keys.Length; i++)
         {
             keys[i] = *(int*)(*(byte**)&it + 32);
-            Module1.ResetRl(&it);
+            Module1.AdvanceRlIterator(&it);
         }
         Assert.Equal(new[] { 1, 2, 3, 4 }, keys);
         Assert.True(*(byte**)&it == Node(0));
