@@ -21,18 +21,18 @@ internal partial class Module1
         double dVMax = boundingBox.Max.V;
         double dUMin = boundingBox.Min.U;
         double dVMin = boundingBox.Min.V;
-        List<double> argUVs = new List<double>();
+        List<double> uParams = new List<double>();
         List<double> vParams = new List<double>();
-        argUVs.Add(dUMin);
+        uParams.Add(dUMin);
         // Interior knot parameters are kept only when they lie more than 0.0001 inside the
         // bounding-box range. This keeps the endpoints from appearing twice next to dUMin and
         // dUMax.
         foreach (double dParam in hermiteFace.get_Params(0))
         {
             if (dParam - dUMin > 0.0001 && dParam - dUMax < -0.0001)
-                argUVs.Add(dParam);
+                uParams.Add(dParam);
         }
-        argUVs.Add(dUMax);
+        uParams.Add(dUMax);
         vParams.Add(dVMin);
         foreach (double dParam in hermiteFace.get_Params(1))
         {
@@ -106,7 +106,7 @@ internal partial class Module1
                 minPts = new List<XYZ>();
             if (!derivMax.BasisX.IsZeroLength())
                 maxPts = new List<XYZ>();
-            foreach (double dParam in argUVs)
+            foreach (double dParam in uParams)
             {
                 if (minPts != null)
                 {
@@ -236,7 +236,7 @@ internal partial class Module1
             // in.
             if (pSamplePts.Count < 10 && pSamplePts.Count == nUMinCount || pSamplePts.Count > 9 && pSamplePts.Count * 0.8 < nUMinCount)
             {
-                nMatch = (int)matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMin, faceBoundaryies.m_pUMax, dTolUMin * 0.5, dTolUMax * 0.5);
+                nMatch = matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMin, faceBoundaryies.m_pUMax, dTolUMin * 0.5, dTolUMax * 0.5);
                 nBoundaryType = nMatch == 2 ? 2 : 1;
                 // Both U edges hold the same count, so the other one is the losing edge of the pair.
                 nBestCount = nUMinCount;
@@ -254,10 +254,10 @@ internal partial class Module1
             switch (nBoundaryType)
             {
                 case 1:
-                    nMatch = (int)matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMin, faceBoundaryies.m_pVMin, dTolUMin * 0.5, dTolVMin * 0.5);
+                    nMatch = matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMin, faceBoundaryies.m_pVMin, dTolUMin * 0.5, dTolVMin * 0.5);
                     break;
                 case 2:
-                    nMatch = (int)matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMax, faceBoundaryies.m_pVMin, dTolUMax * 0.5, dTolVMin * 0.5);
+                    nMatch = matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMax, faceBoundaryies.m_pVMin, dTolUMax * 0.5, dTolVMin * 0.5);
                     break;
                 default:
                     nMatch = 0;
@@ -278,13 +278,13 @@ internal partial class Module1
             switch (nBoundaryType)
             {
                 case 1:
-                    nMatch = (int)matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMin, faceBoundaryies.m_pVMax, dTolUMin * 0.5, dTolVMax * 0.5);
+                    nMatch = matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMin, faceBoundaryies.m_pVMax, dTolUMin * 0.5, dTolVMax * 0.5);
                     break;
                 case 2:
-                    nMatch = (int)matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMax, faceBoundaryies.m_pVMax, dTolUMax * 0.5, dTolVMax * 0.5);
+                    nMatch = matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pUMax, faceBoundaryies.m_pVMax, dTolUMax * 0.5, dTolVMax * 0.5);
                     break;
                 case 3:
-                    nMatch = (int)matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pVMin, faceBoundaryies.m_pVMax, dTolVMin * 0.5, dTolVMax * 0.5);
+                    nMatch = matchBoundaryIterative(pSamplePts, faceBoundaryies.m_pVMin, faceBoundaryies.m_pVMax, dTolVMin * 0.5, dTolVMax * 0.5);
                     break;
                 default:
                     nMatch = 0;
